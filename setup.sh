@@ -24,3 +24,6 @@ if [ ! -x /usr/local/bin/mono32 ]; then
     rm -rf "$tmp"
 fi
 
+# The stand-in for the controller library (stubs/IECVarAccess.c), built 32-bit for mono32.
+mkdir -p stubs/bin
+"$cc32" -shared -fPIC -O2 -Wall -o stubs/bin/libIECVarAccess.so stubs/IECVarAccess.c
