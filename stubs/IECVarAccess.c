@@ -152,7 +152,13 @@ static void forgetController(Instance *instance)
     instance->connected = 0;
 }
 
-/* The instance behind a browse handle; its lists are there while it is connected. */
+/* Whether there is an instance and it is connected, so that its controller's lists are there. */
+static int connected(Instance *instance)
+{
+    return instance && instance->connected;
+}
+
+/* The instance behind a browse handle. */
 static Instance *browsed(Browse *browse)
 {
     return browse ? browse->instance : NULL;
@@ -201,7 +207,7 @@ int UploadFile(Instance *instance, const char *pathPlc, const char *pathHost)
     FILE *from, *to;
     char buffer[4096];
     size_t length;
-    if (!instance || !instance->connected || !(from = fopen(pathPlc, "rb")))
+    if (!connected(instance) || !(from = fopen(pathPlc, "rb")))
         return logged(instance, __func__, UNKNOWN);
     if (!(to = fopen(pathHost, "wb"))) {
         fclose(from);
@@ -225,7 +231,7 @@ int Connect(Instance *instance)
 
 int Disconnect(Instance *instance)
 {
-    if (!instance || !instance->connected)
+    if (!connected(instance))
         return logged(instance, __func__, UNKNOWN);
     forgetController(instance);
     return logged(instance, __func__, OK);
@@ -234,7 +240,7 @@ int Disconnect(Instance *instance)
 void *BrowseStart(Instance *instance)
 {
     Browse *browse = NULL;
-    if (instance && instance->connected && (browse = malloc(sizeof(Browse))))
+    if (connected(instance) && (browse = malloc(sizeof(Browse))))
         browse->instance = instance;
     logged(instance, __func__, browse ? OK : UNKNOWN);
     return browse;
@@ -253,7 +259,7 @@ int BrowseFinish(Browse *browse)
 int BrowseGetCount(Browse *browse, uint32_t *count)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected)
+    if (!connected(instance))
         return logged(instance, __func__, UNKNOWN);
     *count = instance->variableCount;
     return logged(instance, __func__, OK);
@@ -263,7 +269,7 @@ int BrowseGetVariables(Browse *browse, uint32_t start, uint32_t count, const cha
 {
     Instance *instance = browsed(browse);
     uint32_t i;
-    if (!instance || !instance->connected || (uint64_t)start + count > instance->variableCount)
+    if (!connected(instance) || (uint64_t)start + count > instance->variableCount)
         return logged(instance, __func__, UNKNOWN);
     for (i = 0; i < count; i++)
         names[i] = instance->variables[start + i].symbolName;
@@ -273,7 +279,7 @@ int BrowseGetVariables(Browse *browse, uint32_t start, uint32_t count, const cha
 int BrowseGetVariableInfo(Browse *browse, uint32_t start, uint32_t count, SymbolInfo *infos)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected || (uint64_t)start + count > instance->variableCount)
+    if (!connected(instance) || (uint64_t)start + count > instance->variableCount)
         return logged(instance, __func__, UNKNOWN);
     if (count)
         memcpy(infos, instance->variables + start, count * sizeof(SymbolInfo));
@@ -283,7 +289,7 @@ int BrowseGetVariableInfo(Browse *browse, uint32_t start, uint32_t count, Symbol
 int BrowseGetApplicationCount(Browse *browse, uint32_t *count)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected)
+    if (!connected(instance))
         return logged(instance, __func__, UNKNOWN);
     *count = instance->applicationCount;
     return logged(instance, __func__, OK);
@@ -292,7 +298,7 @@ int BrowseGetApplicationCount(Browse *browse, uint32_t *count)
 int BrowseGetApplicationName(Browse *browse, uint32_t index, const char **name)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected || index >= instance->applicationCount)
+    if (!connected(instance) || index >= instance->applicationCount)
         return logged(instance, __func__, UNKNOWN);
     *name = instance->applications[index];
     return logged(instance, __func__, OK);
@@ -301,7 +307,7 @@ int BrowseGetApplicationName(Browse *browse, uint32_t index, const char **name)
 int BrowseGetEnumCount(Browse *browse, uint32_t *count)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected)
+    if (!connected(instance))
         return logged(instance, __func__, UNKNOWN);
     *count = instance->enumCount;
     return logged(instance, __func__, OK);
@@ -310,7 +316,7 @@ int BrowseGetEnumCount(Browse *browse, uint32_t *count)
 int BrowseGetEnumTypeInfos(Browse *browse, uint32_t count, EnumDescription *descriptions)
 {
     Instance *instance = browsed(browse);
-    if (!instance || !instance->connected || count > instance->enumCount)
+    if (!connected(instance) || count > instance->enumCount)
         return logged(instance, __func__, UNKNOWN);
     if (count)
         memcpy(descriptions, instance->enums, count * sizeof(EnumDescription));
