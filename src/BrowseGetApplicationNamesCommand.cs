@@ -18,14 +18,14 @@ namespace IECVarAccessBrowsingProxy {
             if (result == IECVarAccessCommon.ErrorCodes.OK)
             {
                 // With a count of zero the reply is OK, 0 and no strings.
-                string[] stringArray = new string[uiCount];
+                string[] applicationNames = new string[uiCount];
 
                 for (uint uiIndex = 0; uiIndex < uiCount; uiIndex++) 
                 {
                     // All names are collected before anything is written, so a failure midway
                     // sends no partial list.
-                    stringArray[uiIndex] = ReadApplicationName(uiIndex, out result);
-                    if (stringArray[uiIndex] == null)
+                    applicationNames[uiIndex] = ReadApplicationName(uiIndex, out result);
+                    if (applicationNames[uiIndex] == null)
                     {
                         //Error, do not send data
                         WriteResult(bw, result);
@@ -37,9 +37,9 @@ namespace IECVarAccessBrowsingProxy {
                 WriteResult( bw, IECVarAccessCommon.ErrorCodes.OK );
 
                 bw.Write( uiCount );
-                for (int i = 0; i < stringArray.Length; i++)
+                for (int i = 0; i < applicationNames.Length; i++)
                 {
-                    bw.Write( stringArray[i] );
+                    bw.Write( applicationNames[i] );
                 }
                 return;
             }
@@ -53,14 +53,14 @@ namespace IECVarAccessBrowsingProxy {
         /// </summary>
         string ReadApplicationName(uint index, out IECVarAccessCommon.ErrorCodes result)
         {
-            IntPtr applicationNamesPtr = IntPtr.Zero;
+            IntPtr applicationNamePtr = IntPtr.Zero;
 
-            result = IECVarAccessCommon.PInvoke.BrowseGetApplicationName(_handle, index, ref applicationNamesPtr);
+            result = IECVarAccessCommon.PInvoke.BrowseGetApplicationName(_handle, index, ref applicationNamePtr);
 
             if (result == IECVarAccessCommon.ErrorCodes.OK)
             {
                 
-                return Marshal.PtrToStringAnsi(applicationNamesPtr);  //ApplicationNameStrings as ANSI (ISO-8859-1)
+                return Marshal.PtrToStringAnsi(applicationNamePtr);  //ApplicationNameStrings as ANSI (ISO-8859-1)
             }
 
             return null;
