@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 
 using IECVarAccessCommon = _3S.ElreVia.IECVarAccessCommon;
 
@@ -23,8 +24,8 @@ namespace IECVarAccessBrowsingProxy {
                     WriteResult(bw, IECVarAccessCommon.ErrorCodes.OK);
                     bw.Write(uiCount);
                     foreach (var description in enumDesc) {
-                        bw.Write(System.Runtime.InteropServices.Marshal.PtrToStringAnsi(description.TypeNamePtr)); //NameStrings as ANSI (ISO-8859-1)
-                        bw.Write(System.Runtime.InteropServices.Marshal.PtrToStringAnsi(description.BaseTypePtr)); //NameStrings as ANSI (ISO-8859-1) 
+                        bw.Write(Marshal.PtrToStringAnsi(description.TypeNamePtr)); //NameStrings as ANSI (ISO-8859-1)
+                        bw.Write(Marshal.PtrToStringAnsi(description.BaseTypePtr)); //NameStrings as ANSI (ISO-8859-1) 
                         bw.Write(description.Size);
                         // Values are written as a nested list: a count, then label and numeric
                         // value per entry.
@@ -47,12 +48,12 @@ namespace IECVarAccessBrowsingProxy {
             bw.Write(uiCount);
 
             // Marshal size, not managed size, sets the stride so offsets match the native layout.
-            int structSize = System.Runtime.InteropServices.Marshal.SizeOf(typeof(IECVarAccessCommon.PInvoke.EnumValue));
+            int structSize = Marshal.SizeOf(typeof(IECVarAccessCommon.PInvoke.EnumValue));
             for (int counter = 0; counter < uiCount; counter++)
             {
-                IECVarAccessCommon.PInvoke.EnumValue enumValue = System.Runtime.InteropServices.Marshal.PtrToStructure<IECVarAccessCommon.PInvoke.EnumValue>( IntPtr.Add(enumValuePtr, counter * structSize) );
+                IECVarAccessCommon.PInvoke.EnumValue enumValue = Marshal.PtrToStructure<IECVarAccessCommon.PInvoke.EnumValue>( IntPtr.Add(enumValuePtr, counter * structSize) );
 
-                bw.Write(System.Runtime.InteropServices.Marshal.PtrToStringAnsi(enumValue.LabelPtr));  //NameStrings as ANSI (ISO-8859-1)
+                bw.Write(Marshal.PtrToStringAnsi(enumValue.LabelPtr));  //NameStrings as ANSI (ISO-8859-1)
                 // Always written as ulValue whatever the base type, so the client reads a
                 // fixed-size field.
                 bw.Write(enumValue.Numeric.ulValue);
