@@ -10,7 +10,7 @@ namespace IECVarAccessBrowsingProxy {
     /// the reply. Replies always start with a uint result code.
     /// </summary>
     abstract class CommandBase : ISimpleAnonPipeIPCCommand {
-        internal abstract void Execute( System.IO.BinaryWriter bw, ExecutionContext context );
+        internal abstract void Execute( BinaryWriter bw, ExecutionContext context );
         protected void WriteResult( BinaryWriter bw, IECVarAccessCommon.ErrorCodes result ) 
         {
             bw.Write( (uint)result );
