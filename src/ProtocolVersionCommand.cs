@@ -8,7 +8,7 @@ namespace IECVarAccessBrowsingProxy {
     /// </summary>
     class ProtocolVersionCommand : CommandBase {
         internal override void Execute( BinaryWriter bw, ExecutionContext context ) {
-            bw.Write((uint)1);
+            bw.Write(1u);
             WriteResult( bw, ErrorCodes.OK );
         }
     }
