@@ -23,7 +23,7 @@ namespace IECVarAccessBrowsingProxy {
             {
                 var execCtx             = new ExecutionContext();
                 var cmdFactory          = new CommandFactory();
-                // The last argument is passed on to the IPC server as is.
+                // The last argument is the reply to an unknown command tag.
                 SimpleAnonPipeIPCSrv s = new SimpleAnonPipeIPCSrv( execCtx, cmdFactory, s_tracing, 1001 );
 
                 s_tracing.Info( "starting" );
