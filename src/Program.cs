@@ -24,11 +24,11 @@ namespace IECVarAccessBrowsingProxy {
                 var execCtx             = new ExecutionContext();
                 var cmdFactory          = new CommandFactory();
                 // The last argument is the reply to an unknown command tag.
-                SimpleAnonPipeIPCSrv s = new SimpleAnonPipeIPCSrv( execCtx, cmdFactory, s_tracing, 1001 );
+                SimpleAnonPipeIPCSrv server = new SimpleAnonPipeIPCSrv( execCtx, cmdFactory, s_tracing, 1001 );
 
                 s_tracing.Info( "starting" );
                 // Blocks, serving commands, until the pipe ends or Shutdown arrives.
-                s.Execute(); 
+                server.Execute(); 
                 s_tracing.Info( "finished" );
             } catch (Exception e) 
             {
